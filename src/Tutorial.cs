@@ -167,7 +167,7 @@ public class Tutorial : MonoBehaviour
                 {
                     Menu.lives = 4;
                     _Lives.text = Menu.lives.ToString ();
-					EncryptDecrypt.CrixIntSave ("LIVES", Menu.lives);
+					EncryptDecrypt.RenvidexIntSave ("LIVES", Menu.lives);
                 }
 
                 // Awards LevelCompleteXP, 1000 by default.
