@@ -25,7 +25,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static int? sceneToLoad;
         static readonly HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>(), started = new HashSet<MonoBehaviour>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
@@ -74,7 +74,7 @@ namespace UnityEngine
                 Step(routine);
             }
             routines.RemoveAll(r => r.done);
-            foreach (Object obj in doomed)
+            foreach (GameObject obj in doomed)
                 Remove(obj);
             doomed.Clear();
             Input.Set(null, null);
@@ -151,15 +151,8 @@ namespace UnityEngine
                     Call(behaviour, "Awake", null);
         }
 
-        static void Remove(Object obj)
+        static void Remove(GameObject gameObject)
         {
-            if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-                component.destroyed = true;
-                return;
-            }
-            var gameObject = (GameObject)obj;
             foreach (GameObject gone in objects.Where(o => o == gameObject || IsBelow(o.transform, gameObject.transform)).ToList())
             {
                 gone.destroyed = true;
@@ -177,9 +170,9 @@ namespace UnityEngine
         public static float deltaTime;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {

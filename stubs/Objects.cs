@@ -30,7 +30,8 @@ namespace UnityEngine
             return (T)copies[original];
         }
 
-        public static void Destroy(Object obj)
+        /// <summary>The game destroys only whole objects.</summary>
+        public static void Destroy(GameObject obj)
         {
             Engine.doomed.Add(obj);
         }
