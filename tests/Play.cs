@@ -44,19 +44,15 @@ public abstract class Play
         Run("load 3 " + level, "wait 3.2");
     }
 
-    protected string Perfect(int times = 1)
-    {
-        string printed = "";
-        for (int i = 0; i < times; i++)
-            printed += Run("hit basket_trigg0", "hit basket_trigg");
-        return printed;
-    }
+    protected string Perfect(int times = 1) => Repeat(times, "hit basket_trigg0", "hit basket_trigg");
 
-    protected string Miss(int times = 1)
+    protected string Miss(int times = 1) => Repeat(times, "hit losing_trigg");
+
+    string Repeat(int times, params string[] commands)
     {
         string printed = "";
         for (int i = 0; i < times; i++)
-            printed += Run("hit losing_trigg");
+            printed += Run(commands);
         return printed;
     }
 
