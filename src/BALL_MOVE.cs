@@ -547,10 +547,11 @@ public class BALL_MOVE : MonoBehaviour
 				tempInfo.Score += 10;
 			}
 
-			// Shown each time the score reaches the next multiple of 100. Only one step per shot,
-			// so a jump past two thresholds shows it once.
+			// Awarded each time the score reaches the next multiple of 100. Only one step per shot,
+			// so a jump past two thresholds awards it once.
 			if (tempInfo.Score >= 100 * bonusCount)
 			{
+				tempInfo.Score += 50;
 				GameObject celeObj = PoolManager.getCelebrate();
 				celeObj.GetComponent<TextMesh>().text = "Bonus +50";
 				bonusCount++;
@@ -616,7 +617,7 @@ public class BALL_MOVE : MonoBehaviour
 			else
 			{
 				bool canContinue = false;
-				_SpendLife.GetComponentInChildren<Text>().text = continueLifeSpent + "";
+				_SpendLife.GetComponentInChildren<Text>(true).text = continueLifeSpent + "";
 				// Each continue paid with lives costs one more than the last (1, 2, 3 …), and the
 				// cost may not pass 9.
 				if (Menu.lives >= continueLifeSpent && continueLifeSpent <= 9)
@@ -666,7 +667,7 @@ public class BALL_MOVE : MonoBehaviour
 		{
 			// Raises the stored lives, not this level's chances.
 			Menu.lives++;
-			_Lives.text = Menu.lives + "";
+			_Lives.text = chance + "";
 			hit.gameObject.SetActive(false);
 		}
 		else if (hit.transform.tag == "togglesb")
@@ -859,7 +860,7 @@ public class BALL_MOVE : MonoBehaviour
 		basketPool.RemoveAt(0);
 
 		thisObj.gameObject.SetActive(false);
-		thisObj.gameObject.GetComponentInChildren<Cloth>().enabled = false;
+		thisObj.gameObject.GetComponentInChildren<Cloth>(true).enabled = false;
 
 		thisObj.position = new Vector3(
 			levelBasketConfig.RandomX ? Random.Range(-_XLimit, _XLimit) : lastObj.transform.position.x,
@@ -917,11 +918,11 @@ public class BALL_MOVE : MonoBehaviour
 		}
 
 		b._Passed = false;
-		baskets_move obj = thisObj.gameObject.GetComponentInChildren<baskets_move>();
+		baskets_move obj = thisObj.gameObject.GetComponentInChildren<baskets_move>(true);
 		ApplyBasketConfig(obj);
 
 		basketPool.Add(thisObj);
-		thisObj.gameObject.GetComponentInChildren<Cloth>().enabled = true;
+		thisObj.gameObject.GetComponentInChildren<Cloth>(true).enabled = true;
 		thisObj.gameObject.SetActive(true);
 	}
 

@@ -114,7 +114,7 @@ public class Tutorial : MonoBehaviour
                 {
                     // Cloth is switched off around each move or activation and back on afterwards,
                     // so the net starts fresh at its new spot instead of simulating the jump.
-                    basket.GetComponentInChildren<Cloth>().enabled = false;
+                    basket.GetComponentInChildren<Cloth>(true).enabled = false;
                     basket.SetActive(true);			
 
                     basket.GetComponent<baskets_move>().swing_b_h = true;
@@ -136,7 +136,7 @@ public class Tutorial : MonoBehaviour
             case TutorialLevel.Level3:
                 foreach (GameObject basket in _Baskets)
                 {
-					basket.GetComponentInChildren<Cloth>().enabled = false;
+					basket.GetComponentInChildren<Cloth>(true).enabled = false;
                     basket.SetActive(true);
 					basket.GetComponentInChildren<Cloth>().enabled = true;
                 }
@@ -260,8 +260,8 @@ public class Tutorial : MonoBehaviour
         _FingerRight.SetActive(false);
         controlDisabled = true;
         _CurrentTip.gameObject.SetActive(false);
-        _CurrentTip.GetComponentInChildren<Text>().text = string.Empty;
-        _IntroButton.GetComponentInChildren<Text>().text = string.Empty;
+        _CurrentTip.GetComponentInChildren<Text>(true).text = string.Empty;
+        _IntroButton.GetComponentInChildren<Text>(true).text = string.Empty;
         swipes = stage._Swipes;
         _Swipes.text = swipes.ToString();
         // Each attempt shows one life. The "reset" trigger sets it to "0".
@@ -281,7 +281,7 @@ public class Tutorial : MonoBehaviour
         if (!string.IsNullOrEmpty(stage._IntroText) && !stage._IntroTextShown)
         {
             stage._IntroTextShown = true;
-            _IntroButton.GetComponentInChildren<Text>().text = stage._IntroText;
+            _IntroButton.GetComponentInChildren<Text>(true).text = stage._IntroText;
             _IntroButton.SetActive(true);
             controlDisabled = true;
             _SkipButton.SetActive(false);
@@ -404,6 +404,12 @@ public class Tutorial : MonoBehaviour
                     _Swipes.text = swipes.ToString();
                 }
             }
+
+            // A plain tap ends here too, so the next touch records its own start.
+            if (touch.phase == TouchPhase.Ended)
+            {
+                touched = false;
+            }
         }
     }
 
@@ -433,9 +439,9 @@ public class Tutorial : MonoBehaviour
             passed = true;
         }
 
-        // The "reset" trigger ends the attempt. Without a pass, Retry is offered. With a pass, the
-        // Next button is shown and both flags are cleared. passed0 is cleared only here, so it
-        // carries over after a failed attempt.
+        // The "reset" trigger ends the attempt. Without a pass, Retry is offered and passed0 is
+        // cleared, so it does not carry over. With a pass, the Next button is shown and both flags
+        // are cleared.
         if (hit.transform.tag == "reset")
         {
 
@@ -444,6 +450,7 @@ public class Tutorial : MonoBehaviour
             if (!passed)
             {
                 _RetryButton.SetActive(true);
+                passed0 = false;
             }
             else
             {

@@ -81,8 +81,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 
-        /// <summary>Itself first, then its children, inactive ones too.</summary>
-        public T GetComponentInChildren<T>() where T : class => GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
+        /// <summary>Itself first, then its children; as in Unity, inactive ones only when asked.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false) where T : class => !includeInactive && !activeInHierarchy ? null : GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>(includeInactive)).FirstOrDefault(c => c != null);
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
 
@@ -123,7 +123,7 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) where T : class => gameObject.GetComponentInChildren<T>(includeInactive);
 
         internal Component Clone() => (Component)MemberwiseClone();
 

@@ -84,6 +84,7 @@ public class LevelTests : Play
         // 44 + 1 + 22 + 33 = 100
         Perfect(3);
         Assert.Single(Engine.All<TextMesh>(), t => t.text == "Bonus +50");
+        Assert.Equal("150", TextOf("Score"));
     }
 
     [Fact]
@@ -137,7 +138,7 @@ public class LevelTests : Play
 
         Run("hit heart");
         Assert.Equal(5, Menu.lives);
-        Assert.Equal("5", TextOf("Lives"));
+        Assert.Equal("1", TextOf("Lives"));
         Assert.Null(Obj("Heart"));
     }
 

@@ -17,7 +17,8 @@ public class TutorialTests : Play
         Assert.Equal("Swipe to throw the ball into the basket", TextOf("IntroText"));
         Assert.Null(Obj("Skip"));
 
-        Run("click Intro");
+        // A tap throws nothing, and the swipe after it measures from its own start.
+        Run("click Intro", "touch began 800 900", "touch ended 800 900");
         Swipe();
         Assert.Equal("2", TextOf("Swipes"));
         Assert.Equal(new Vector3(3, 4, 0), Get<Rigidbody>("Ball").velocity);
