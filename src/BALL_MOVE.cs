@@ -116,33 +116,33 @@ public class BALL_MOVE : MonoBehaviour
 		// somewhere in -18 to -27.
 		for (int i = 0; i < _NumberOfBaskets; i++)
 		{
-			Transform Basket = null;
+			Transform basket = null;
 			if (basketPool.Count > 0)
 			{
 				Transform lastObj = basketPool[basketPool.Count - 1];
-				Basket = Instantiate(_SrcBasket, new Vector3(
+				basket = Instantiate(_SrcBasket, new Vector3(
 					levelBasketConfig.RandomX ? Random.Range(-_XLimit, _XLimit) : 0, lastObj.position.y - Random.Range(_YLimitMin, _YLimitMax), 0),
-				                       Quaternion.identity) as Transform;
-				Basket.gameObject.SetActive(true);
-				global::Basket basketComp = Basket.GetComponent<global::Basket>();
+				                       Quaternion.identity);
+				basket.gameObject.SetActive(true);
+				Basket basketComp = basket.GetComponent<Basket>();
 				basketComp.SetTriggers(_WinTrigg, _LoseTrig, _WinTrigg0);
-				basketPool.Add(Basket);
+				basketPool.Add(basket);
 			}
 			else
 			{
-				Basket = Instantiate(_SrcBasket, 
+				basket = Instantiate(_SrcBasket, 
 				                     new Vector3(
 					levelBasketConfig.RandomX ? Random.Range(-_XLimit, _XLimit) : 0, -_InitYValue, 0), 
-				                     Quaternion.identity) as Transform;
-				Basket.gameObject.SetActive(true);
-				global::Basket firstBasket = Basket.GetComponent<global::Basket>();
+				                     Quaternion.identity);
+				basket.gameObject.SetActive(true);
+				Basket firstBasket = basket.GetComponent<Basket>();
 				firstBasket.SetTriggers(_WinTrigg, _LoseTrig, _WinTrigg0);
-				basketPool.Add(Basket);
+				basketPool.Add(basket);
 			}
 
-			baskets_move basketMove = Basket.gameObject.GetComponentInChildren<baskets_move>();
+			baskets_move basketMove = basket.gameObject.GetComponentInChildren<baskets_move>();
 			ApplyBasketConfig(basketMove);
-			Basket.gameObject.SetActive(true);
+			basket.gameObject.SetActive(true);
 		}
 
 		// A positive flag for this level re-sends the unlocks the saved totals qualify for; the
@@ -776,21 +776,21 @@ public class BALL_MOVE : MonoBehaviour
 			// Needs at least four baskets in the pool.
 			for (int i = 0; i < 4; i++)
 			{
-				Transform Basket = basketPool[i];
+				Transform basket = basketPool[i];
 
-				Basket.gameObject.GetComponentInChildren<Cloth>().enabled = false;
+				basket.gameObject.GetComponentInChildren<Cloth>().enabled = false;
 
-				baskets_move obj = Basket.gameObject.GetComponentInChildren<baskets_move>();
+				baskets_move obj = basket.gameObject.GetComponentInChildren<baskets_move>();
 
 				ApplyBasketConfig(obj);
 
 				if (!levelBasketConfig.RandomX)
 				{
-					Basket.position = new Vector3(ballPos.x, Basket.position.y, 0);
-					Basket.GetComponent<global::Basket>().SetDifficulty(false, false);
+					basket.position = new Vector3(ballPos.x, basket.position.y, 0);
+					basket.GetComponent<Basket>().SetDifficulty(false, false);
 				}
 
-				Basket.gameObject.GetComponentInChildren<Cloth>().enabled = true;
+				basket.gameObject.GetComponentInChildren<Cloth>().enabled = true;
 			}
 		}
 		else
@@ -817,22 +817,22 @@ public class BALL_MOVE : MonoBehaviour
 			levelBasketConfig.Swivel = LevelManager.pInstance.basketConfig.Swivel;
 			for (int i = 0; i < 4; i++)
 			{
-				Transform Basket = basketPool[i];
+				Transform basket = basketPool[i];
 
 				// Baskets already passed or on screen are left in place.
-				if (Basket.gameObject.GetComponent<global::Basket>()._Passed || IsVisible(Basket.position))
+				if (basket.gameObject.GetComponent<Basket>()._Passed || IsVisible(basket.position))
 					continue;
 
-				Basket.gameObject.GetComponentInChildren<Cloth>().enabled = false;
+				basket.gameObject.GetComponentInChildren<Cloth>().enabled = false;
 
-				baskets_move obj = Basket.gameObject.GetComponentInChildren<baskets_move>();
+				baskets_move obj = basket.gameObject.GetComponentInChildren<baskets_move>();
 
 				if (levelBasketConfig.RandomX)
-					Basket.position = new Vector3(Random.Range(-_XLimit, _XLimit), Basket.position.y, 0);
+					basket.position = new Vector3(Random.Range(-_XLimit, _XLimit), basket.position.y, 0);
 
 				ApplyBasketConfig(obj);
-				Basket.gameObject.SetActive(true);
-				Basket.gameObject.GetComponentInChildren<Cloth>().enabled = true;
+				basket.gameObject.SetActive(true);
+				basket.gameObject.GetComponentInChildren<Cloth>().enabled = true;
 			}
 		}
 		else
