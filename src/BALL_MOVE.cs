@@ -340,12 +340,10 @@ public class BALL_MOVE : MonoBehaviour
 			lights.color = Color.Lerp(lights.color, Color.white, Time.deltaTime * 5);
 
 		if (!powerUpActive && !paused) {
-			float power = 0;
 			// Eases in score units toward the current total, about 10 * deltaTime of the gap per
 			// frame. With _ScoreToPowerUp 100, fill 0.5, total 60, deltaTime 0.016: 50 + 0.16 * 10
 			// = 51.6, so fill 0.516.
-			float temp = Mathf.Lerp(_PowerBarImage.fillAmount * _ScoreToPowerUp, currentScoreToPowerUp, Time.deltaTime * 10);
-			power = temp / _ScoreToPowerUp;
+			float power = Mathf.Lerp(_PowerBarImage.fillAmount * _ScoreToPowerUp, currentScoreToPowerUp, Time.deltaTime * 10) / _ScoreToPowerUp;
 
 			// Lerp only nears its target, so the bar snaps to full at 0.99.
 			if (power >= 0.99f)
@@ -360,8 +358,7 @@ public class BALL_MOVE : MonoBehaviour
 		if (powerUpActive) 
 		{
 			// Drains a full cooldown bar over _ActiveTime seconds, e.g. 0.2 per second for 5 s.
-			float amt = Time.deltaTime / levelBasketConfig._ActiveTime;
-			_PowerBarCoolImage.fillAmount -= amt;
+			_PowerBarCoolImage.fillAmount -= Time.deltaTime / levelBasketConfig._ActiveTime;
 			powerUpTime += Time.deltaTime;
 
 			if (_PowerBarCoolImage.fillAmount <= 0)
@@ -564,9 +561,7 @@ public class BALL_MOVE : MonoBehaviour
 			_Score.text = string.Empty + tempInfo.Score;
 
             // Passing the second basket moves the first, now above the ball, below the last.
-            Transform thisTransform = basketPool [1];
-
-			if (!missed_bucket && hit.transform.parent != null && hit.transform.parent == thisTransform)
+			if (!missed_bucket && hit.transform.parent != null && hit.transform.parent == basketPool[1])
 			{
 				NormalAllocate();
 			}
@@ -581,8 +576,7 @@ public class BALL_MOVE : MonoBehaviour
                 Basket b = hit.transform.GetComponent<Basket>();
 				if (b != null)
 				{
-					Transform lastTObj = basketPool[1];
-					if (hit.transform != null && hit.transform == lastTObj)
+					if (hit.transform != null && hit.transform == basketPool[1])
 					{
 						NormalAllocate();
 					}
@@ -597,8 +591,7 @@ public class BALL_MOVE : MonoBehaviour
 				Basket b = hit.transform.GetComponent<Basket>();
 				if (b != null)
 				{
-					Transform lastTObj = basketPool[1];
-					if (hit.transform != null && hit.transform == lastTObj)
+					if (hit.transform != null && hit.transform == basketPool[1])
 					{
 						NormalAllocate();
 					}
@@ -641,8 +634,7 @@ public class BALL_MOVE : MonoBehaviour
 					Basket b = hit.transform.GetComponent<Basket>();
 					if (b != null)
 					{
-						Transform lastTObj = basketPool[1];
-						if (hit.transform != null && hit.transform == lastTObj)
+						if (hit.transform != null && hit.transform == basketPool[1])
 						{
 							NormalAllocate();
 						}
