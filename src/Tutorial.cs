@@ -42,7 +42,7 @@ public class Tutorial : MonoBehaviour
 
     private TutorialLevel currentTutorialLevel;
     public List<TutorialStage> _TutorialStages = new List<TutorialStage>();
-    private TutorialStage currrentStage;
+    private TutorialStage currentStage;
 
     void Start()
     {
@@ -65,11 +65,11 @@ public class Tutorial : MonoBehaviour
         {
             case TutorialLevel.None:
                 currentTutorialLevel = TutorialLevel.Level0;
-                 currrentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
+                 currentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
 
-                if (currrentStage != null)
+                if (currentStage != null)
                 {
-                    SetupTut(currrentStage);
+                    SetupTut(currentStage);
                 }
 
                 Analytics.CustomEvent("Tutorial_Status", new Dictionary<string, object>
@@ -80,11 +80,11 @@ public class Tutorial : MonoBehaviour
                 break;
             case TutorialLevel.Level0:
                 currentTutorialLevel = TutorialLevel.Level1;
-                currrentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
+                currentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
                 
-                if (currrentStage != null)
+                if (currentStage != null)
                 {
-                    SetupTut(currrentStage);
+                    SetupTut(currentStage);
                 }
                 Analytics.CustomEvent("Tutorial_Status", new Dictionary<string, object>
                 { 
@@ -94,11 +94,11 @@ public class Tutorial : MonoBehaviour
                 break;
             case TutorialLevel.Level1:
                 currentTutorialLevel = TutorialLevel.Level2;
-                currrentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
+                currentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
 
-                if (currrentStage != null)
+                if (currentStage != null)
                 {
-                    SetupTut(currrentStage);
+                    SetupTut(currentStage);
                 }
                 Analytics.CustomEvent("Tutorial_Status", new Dictionary<string, object>
                 { 
@@ -121,11 +121,11 @@ public class Tutorial : MonoBehaviour
                     basket.GetComponentInChildren<Cloth>().enabled = true;
                 }
                 currentTutorialLevel = TutorialLevel.Level3;
-                currrentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
+                currentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
 
-                if (currrentStage != null)
+                if (currentStage != null)
                 {
-                    SetupTut(currrentStage);
+                    SetupTut(currentStage);
                 }
                 Analytics.CustomEvent("Tutorial_Status", new Dictionary<string, object>
                 { 
@@ -141,11 +141,11 @@ public class Tutorial : MonoBehaviour
 					basket.GetComponentInChildren<Cloth>().enabled = true;
                 }
                 currentTutorialLevel = TutorialLevel.Level4;
-                currrentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
+                currentStage = _TutorialStages.Find(x => x._TutLevel == currentTutorialLevel);
 
-                if (currrentStage != null)
+                if (currentStage != null)
                 {
-                    SetupTut(currrentStage);
+                    SetupTut(currentStage);
                 }
                 Analytics.CustomEvent("Tutorial_Status", new Dictionary<string, object>
                 { 
@@ -190,28 +190,28 @@ public class Tutorial : MonoBehaviour
     {
         _SkipButton.SetActive(true);
 
-        if (currrentStage.AllowControls)
+        if (currentStage.AllowControls)
         {
             EnableControl();
         }
         _IntroButton.SetActive(false);
-        if (!string.IsNullOrEmpty(currrentStage._CurrentTip))
+        if (!string.IsNullOrEmpty(currentStage._CurrentTip))
         {
             _CurrentTip.gameObject.SetActive(true);
-            _CurrentTip.GetComponentInChildren<Text>().text = currrentStage._CurrentTip;
+            _CurrentTip.GetComponentInChildren<Text>().text = currentStage._CurrentTip;
         }
 
-        if (currrentStage._PowerButton != null)
+        if (currentStage._PowerButton != null)
         {
-            currrentStage._PowerButton.SetActive(true);
+            currentStage._PowerButton.SetActive(true);
         }
 
-        if (currrentStage.ShowFingerLeft)
+        if (currentStage.ShowFingerLeft)
         {
             _FingerLeft.SetActive(true);
         }
 
-        if (currrentStage.ShowFingerRight)
+        if (currentStage.ShowFingerRight)
         {
             _FingerRight.SetActive(true);
         }
@@ -227,9 +227,9 @@ public class Tutorial : MonoBehaviour
         _NextButton.SetActive(false);
         _ActivateOnPowerUseObj.SetActive(false);
 
-        if (currrentStage._PowerButton != null)
+        if (currentStage._PowerButton != null)
         {
-            currrentStage._PowerButton.SetActive(false);
+            currentStage._PowerButton.SetActive(false);
         }
 
         foreach (GameObject basket in _Baskets)
@@ -326,7 +326,7 @@ public class Tutorial : MonoBehaviour
         _RetryButton.SetActive(false);
         rigidbodyBall.Sleep();
         rigidbodyBall.useGravity = false;
-        SetupTut(currrentStage);
+        SetupTut(currentStage);
     }
 
     void Update()
@@ -368,7 +368,7 @@ public class Tutorial : MonoBehaviour
                 // cSwipeForce becomes the horizontal distance in pixels between press and release.
                 cSwipeForce = touch.position.x - cSwipeForce;
 
-                if (currrentStage.changeColor)
+                if (currentStage.changeColor)
                 {
                     cSwipeForce = -cSwipeForce;
                 }
@@ -376,22 +376,21 @@ public class Tutorial : MonoBehaviour
                 // A swipe with no horizontal distance is ignored and does not use up a swipe.
                 if (Mathf.Abs(cSwipeForce) > 0)
                 {
-                    // yTorque is used as the horizontal velocity. Example: on a 1080-wide screen,
-                    // a 540 px swipe to the right gives 6*540/1080 = 3 and 8*540/1080 = 4, so the
-                    // velocity is (3, 4, 0). Swipes of a full screen width or more clamp to ±6 and
-                    // 8.
-                    float yTorque = 6 * cSwipeForce / Screen.width;
-                    float y = 8 * Mathf.Abs(cSwipeForce) / Screen.width;
-                    yTorque = Mathf.Clamp(yTorque, -6, 6);
-                    y = Mathf.Clamp(y, 0, 8);
+                    // Example: on a 1080-wide screen, a 540 px swipe to the right gives
+                    // 6*540/1080 = 3 and 8*540/1080 = 4, so the velocity is (3, 4, 0). Swipes of a
+                    // full screen width or more clamp to ±6 and 8.
+                    float xForce = 6 * cSwipeForce / Screen.width;
+                    float yForce = 8 * Mathf.Abs(cSwipeForce) / Screen.width;
+                    xForce = Mathf.Clamp(xForce, -6, 6);
+                    yForce = Mathf.Clamp(yForce, 0, 8);
 						
                     rigidbodyBall.useGravity = true;
                     rigidbodyBall.WakeUp();
 
-                    rigidbodyBall.velocity = new Vector3(yTorque, y, 0);
+                    rigidbodyBall.velocity = new Vector3(xForce, yForce, 0);
                     cSwipeForce = 0;
                     // The spin direction follows the direction of the throw.
-                    if (yTorque > 0)
+                    if (xForce > 0)
                     {
                         rigidbodyBall.AddTorque(0, 0, 2000);
                     }
@@ -460,7 +459,7 @@ public class Tutorial : MonoBehaviour
                 _FingerRight.SetActive(false);
                 _NextButton.SetActive(true);
                 _SkipButton.SetActive(false);
-                _NextButton.GetComponentInChildren<Text>().text = currrentStage._LevelClearedText;
+                _NextButton.GetComponentInChildren<Text>().text = currentStage._LevelClearedText;
                 passed = false;
                 passed0 = false;
             }
@@ -473,9 +472,9 @@ public class Tutorial : MonoBehaviour
     /// </summary>
     public void PassedCurrentTask(string power)
     {
-        if (currrentStage._PowerButton != null)
+        if (currentStage._PowerButton != null)
         {
-            currrentStage._PowerButton.SetActive(false);
+            currentStage._PowerButton.SetActive(false);
         }
 
         _CurrentTip.gameObject.SetActive(false);
@@ -483,7 +482,7 @@ public class Tutorial : MonoBehaviour
         _SkipButton.SetActive(false);
         _FingerLeft.SetActive(false);
         _FingerRight.SetActive(false);
-        _NextButton.GetComponentInChildren<Text>().text = currrentStage._LevelClearedText;
+        _NextButton.GetComponentInChildren<Text>().text = currentStage._LevelClearedText;
 
         if (power == "P1")
         {
@@ -507,12 +506,12 @@ public class Tutorial : MonoBehaviour
 			_Basket.GetComponentInChildren<Cloth>().enabled = false;
 			// P3 moves every basket to the x of the ball's start position, keeping each basket's
 			// own height and depth.
-			_Basket.transform.position = new Vector3(currrentStage._BallPosition.x, _Basket.transform.position.y, _Basket.transform.position.z);
+			_Basket.transform.position = new Vector3(currentStage._BallPosition.x, _Basket.transform.position.y, _Basket.transform.position.z);
 			_Basket.GetComponentInChildren<Cloth>().enabled = true;
             foreach (GameObject basket in _Baskets)
             {
 				basket.GetComponentInChildren<Cloth>().enabled = false;
-				basket.transform.position = new Vector3(currrentStage._BallPosition.x, basket.transform.position.y, basket.transform.position.z);
+				basket.transform.position = new Vector3(currentStage._BallPosition.x, basket.transform.position.y, basket.transform.position.z);
 				basket.GetComponentInChildren<Cloth>().enabled = true;
             }
 
