@@ -19,7 +19,7 @@ public class UnlockInfo : MonoBehaviour
         if (ProgressXP != null)
         {
             ProgressXP.enabled = true;
-            ProgressXP.fillAmount = (float)xp / (float)_XPLevel;
+            ProgressXP.fillAmount = (float)xp / _XPLevel;
 
             _LevelText.text = xp.ToString() + "/" + _XPLevel.ToString();
         }
