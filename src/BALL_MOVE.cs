@@ -659,7 +659,6 @@ public class BALL_MOVE : MonoBehaviour
 		{
 			// Raises the stored lives, not this level's chances.
 			Menu.lives++;
-			_Lives.text = chance + "";
 			hit.gameObject.SetActive(false);
 		}
 		else if (hit.transform.tag == "togglesb")
